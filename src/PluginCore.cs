@@ -632,6 +632,46 @@ using System.Windows.Forms;
 
 			public Decal.Interop.Filters.EchoFilter2 EF;
 
+			/// <summary>
+			/// The folder of the plug-in's assembly, ending with the directory separator.
+			/// </summary>
+			public string Path { get { return System.IO.Path.GetDirectoryName(GetType().Assembly.Location) + System.IO.Path.DirectorySeparatorChar; } }
+
+			protected override void Startup()
+			{
+				try
+				{
+					ColorTable = new System.Collections.Hashtable();
+					ModelTable = new System.Collections.Hashtable();
+					// The insert and the release shift touch one entry beyond xKnownItems, which
+					// may itself reach MAX_ITEMS + 1.
+					KnownItemArray = new COLOR_INFO[MAX_ITEMS + 2];
+					sEOL = "\n";
+					LoadColorDefaults();
+					// SAVE and DOWNLOAD write dcs.xml, and only files carry model mappings.
+					if (File.Exists(Path + "dcs.xml")) Command_LoadColors("dcs");
+					InitControls();
+					initCharStats();
+					initChatEvents();
+					initWorldFilter();
+					EF = Core.EchoFilter;
+					EF.EchoServer += new Decal.Interop.Filters.EchoServerEventHandler(EF_EchoServer);
+				}
+				catch (Exception ex) { errorLogging.LogError(errorLogFile, ex); }
+			}
+
+			protected override void Shutdown()
+			{
+				try
+				{
+					destroyChatEvents();
+					destroyWorldFilter();
+					destroyCharStats();
+					EF.EchoServer -= new Decal.Interop.Filters.EchoServerEventHandler(EF_EchoServer);
+				}
+				catch (Exception ex) { errorLogging.LogError(errorLogFile, ex); }
+			}
+
 			private void initWorldFilter()
 			{
 				Core.WorldFilter.ReleaseObject += new System.EventHandler<ReleaseObjectEventArgs>(WorldFilter_ReleaseObject);
