@@ -1073,14 +1073,15 @@ using System.Windows.Forms;
 				{
 					// The estimate assumes two identifications a second. 30 queued gives "15
 					// seconds", and the "d2" format pads 10 queued to "05 seconds". The minutes
-					// part is shown only from 120 queued.
+					// part is shown only from 120 queued, and the seconds are what is left after the
+					// whole minutes, so 200 queued gives "1 minutes 40 seconds".
 					WriteToChat("DCS: "
 						+ queued.ToString()
 						+ " of "
 						+ xKnownItems.ToString()
 						+ " queued for identification, expected completetion time is: "
 						+ (queued >= 120 ? (queued / 120).ToString() + " minutes " : "")
-						+ (queued / 2).ToString("d2") + " seconds");
+						+ (queued % 120 / 2).ToString("d2") + " seconds");
 				}
 				else
 					WriteToChat("DCS: All " + xKnownItems.ToString() + " items identified");
@@ -1868,6 +1869,7 @@ using System.Windows.Forms;
 					string sSpell = "";
 					for (int x = 0; x < xKnownItems; x++)
 					{
+						if (KnownItemArray[x].guid == pObject.Id)
 						{
 							if (usecodes) sReturn += "[b]";
 							sReturn += pObject.Name;
@@ -1993,7 +1995,7 @@ using System.Windows.Forms;
 												pObject.Values(LongValueKey.SkillLevelReq) + "+ ";
 											break;
 										case 7:
-											sReturn += "Missile" + 
+											sReturn += "Missile=" + 
 												pObject.Values(LongValueKey.SkillLevelReq) + "+ ";
 											break;
 										default:
