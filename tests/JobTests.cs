@@ -143,6 +143,7 @@ public class JobTests : PluginTest
 		Assert.Equal("777,\"Robe\",#00000000,1077,1150", File.ReadAllText(Dir + "ModelTrap.csv").Trim());
 		Assert.Equal(new[] { "DCS: Colors imported from file \"mine.xml\"" }, Run("@dcs import mine"));
 		Assert.Equal(new[] { "DCS: Error loading colors from none.xml" }, Run("@dcs import none"));
+		Assert.Contains("none.xml", File.ReadAllText(Dir + "errorLog.txt"));
 		Run("@dcs debug off", "@dcs stats on", "create 0x1002 name=Cap category=4 coverage=0x400 palettes=9999:4:8");
 		Assert.Equal("Cap,0,#00000400,0,9999,4,8", File.ReadAllText(Dir + "ColorTrap.csv").Trim());
 		Assert.Equal(new[] { "DCS: ERROR -- Unknown Command: \"FROB\"", "frob" }, Run("@dcs frob"));
