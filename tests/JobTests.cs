@@ -22,6 +22,8 @@ public class JobTests : PluginTest
 		Assert.Equal(1, ((ChoiceWrapper)Control("chFormat")).Selected);
 		Assert.Equal("OpenSkyBlue", Plugin.GetColorName(1077));
 		Assert.Equal("PaleMint", Plugin.GetColorName(7001));
+		Run("@dcs export mine");
+		Assert.Equal(518 + 1, System.Text.RegularExpressions.Regex.Matches(File.ReadAllText(Dir + "mine.xml"), "<ac_color ").Count);
 		Run("create 0x1001 name=Robe model=555 category=4 palettes=1077,7001");
 		Assert.Equal("PaleMint", Plugin.GetColorString(0x1001));
 
