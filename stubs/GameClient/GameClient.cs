@@ -135,10 +135,10 @@ public class GameClient
 		bool quoted = false;
 		foreach (char c in line)
 		{
-			if (c == '"') quoted = !quoted;
-			else if (c == ' ' && !quoted) { if (word != null) words.Add(word.ToString()); word = null; continue; }
-			else (word = word ?? new StringBuilder()).Append(c);
+			if (c == ' ' && !quoted) { if (word != null) words.Add(word.ToString()); word = null; continue; }
 			word = word ?? new StringBuilder();
+			if (c == '"') quoted = !quoted;
+			else word.Append(c);
 		}
 		if (word != null) words.Add(word.ToString());
 		return words;
