@@ -25,8 +25,7 @@ using System;
 			}
 
 			/// <summary>
-			/// The last six hex digits, which ColorTranslator.FromHtml reads after "#". The
-			/// "0AAAAAA" of an unknown color gives "AAAAAA".
+			/// The last six hex digits, which ColorTranslator.FromHtml reads after "#".
 			/// </summary>
 			public string GetDecalColor()
 			{

@@ -897,57 +897,65 @@ using System.Windows.Forms;
 			private void btnInv_Accepted(object sender, ControlEventArgs args)
 			{
 				// The format builders read the shared sEOL field, so switching it here gives the
-				// clipboard text Windows line breaks. It is set back to "\n" at the end of this
-				// handler.
+				// clipboard text Windows line breaks. It is set back to "\n" when this handler
+				// ends, also when it throws.
 				sEOL = "\r\n";
-				int CurrentSelect = Host.Actions.CurrentSelection;
-				WorldObject pObject = Core.WorldFilter[CurrentSelect];
-				string Display = "";
-				int copied = 0;
-				if (pObject.ObjectClass == ObjectClass.Corpse ||
-					pObject.ObjectClass == ObjectClass.Container ||
-					pObject.ObjectClass == ObjectClass.Foci ||
-					pObject.ObjectClass == ObjectClass.Pack)
+				try
 				{
-					for (int i = 0; i < xKnownItems; i++)
+					int CurrentSelect = Host.Actions.CurrentSelection;
+					WorldObject pObject = Core.WorldFilter[CurrentSelect];
+					string Display = "";
+					int copied = 0;
+					if (pObject.ObjectClass == ObjectClass.Corpse ||
+						pObject.ObjectClass == ObjectClass.Container ||
+						pObject.ObjectClass == ObjectClass.Foci ||
+						pObject.ObjectClass == ObjectClass.Pack)
 					{
-						try
+						for (int i = 0; i < xKnownItems; i++)
 						{
-							WorldObject wobj = Core.WorldFilter[KnownItemArray[i].guid];
-							if (wobj.Container == CurrentSelect)
+							try
 							{
-								copied++;
-								Display += GetInfoString(wobj, chFormat.Selected);
-								Display += sEOL;
+								WorldObject wobj = Core.WorldFilter[KnownItemArray[i].guid];
+								if (wobj.Container == CurrentSelect)
+								{
+									copied++;
+									Display += GetInfoString(wobj, chFormat.Selected);
+									Display += sEOL;
+								}
+								else if (wobj.Container != 0 && 
+									CurrentSelect == xPlayerGUID)
+								{
+									copied++;
+									Display += GetInfoString(wobj, chFormat.Selected);
+									Display += sEOL;
+								}
 							}
-							else if (wobj.Container != 0 && 
-								CurrentSelect == xPlayerGUID)
-							{
-								copied++;
-								Display += GetInfoString(wobj, chFormat.Selected);
-								Display += sEOL;
+							catch (Exception ex) 
+							{ 
+								errorLogging.LogError(errorLogFile, ex);
 							}
 						}
-						catch (Exception ex) 
-						{ 
-							errorLogging.LogError(errorLogFile, ex);
+						if (copied == 0)
+							WriteToChat("DCS: No items found to copy");
+						else
+						{
+							// Passing true asks Windows Forms to leave the text on the clipboard after
+							// the add-on exits.
+							Clipboard.SetDataObject(Display, true);
+							WriteToChat("DCS: " + copied.ToString() + " item(s) copied");
 						}
 					}
-					if (copied == 0)
-						WriteToChat("DCS: No items found to copy");
 					else
 					{
-						// Passing true asks Windows Forms to leave the text on the clipboard after
-						// the add-on exits.
+						Display = GetInfoString(pObject, chFormat.Selected);
 						Clipboard.SetDataObject(Display, true);
-						WriteToChat("DCS: " + copied.ToString() + " item(s) copied");
+						WriteToChat("DCS: " + pObject.Name + " copied");
 					}
 				}
-				else
+				finally
 				{
-					Display = GetInfoString(pObject, chFormat.Selected);
+					sEOL = "\n";
 				}
-				sEOL = "\n";
 			}
 
 			[ControlEvent("btnFile", "Click")]
@@ -971,69 +979,75 @@ using System.Windows.Forms;
 				// Passing true to StreamWriter opens the file for append, so earlier exports are
 				// kept.
 				StreamWriter SW = new StreamWriter(path, true);
-				int CurrentSelect = Host.Actions.CurrentSelection;
-				WorldObject pObject = Core.WorldFilter[CurrentSelect];
-				if (pObject.ObjectClass == ObjectClass.Corpse ||
-					pObject.ObjectClass == ObjectClass.Container ||
-					pObject.ObjectClass == ObjectClass.Foci ||
-					pObject.ObjectClass == ObjectClass.Pack)
+				try
 				{
-					int copied = 0;
-					for (int i = 0; i < xKnownItems; i++)
+					int CurrentSelect = Host.Actions.CurrentSelection;
+					WorldObject pObject = Core.WorldFilter[CurrentSelect];
+					if (pObject.ObjectClass == ObjectClass.Corpse ||
+						pObject.ObjectClass == ObjectClass.Container ||
+						pObject.ObjectClass == ObjectClass.Foci ||
+						pObject.ObjectClass == ObjectClass.Pack)
 					{
-						try
+						int copied = 0;
+						for (int i = 0; i < xKnownItems; i++)
 						{
-							WorldObject wobj = Core.WorldFilter[KnownItemArray[i].guid];
-							if (wobj.Container == CurrentSelect)
+							try
 							{
-								copied++;
-								WriteToChat("Writing to file " + path);
-								string Display = GetInfoString(wobj, chFormat.Selected);
-								// The leading newline separates items, and the blank line written
-								// at the end separates one export run from the next.
-								SW.WriteLine("\n" + Display);
+								WorldObject wobj = Core.WorldFilter[KnownItemArray[i].guid];
+								if (wobj.Container == CurrentSelect)
+								{
+									copied++;
+									WriteToChat("Writing to file " + path);
+									string Display = GetInfoString(wobj, chFormat.Selected);
+									// The leading newline separates items, and the blank line written
+									// at the end separates one export run from the next.
+									SW.WriteLine("\n" + Display);
+								}
+								else if (wobj.Container != 0 && 
+									CurrentSelect == xPlayerGUID)
+								{
+									copied++;
+									string Display = GetInfoString(wobj, chFormat.Selected);
+									WriteToChat("Writing to file " + path);
+									SW.WriteLine("\n" + Display);
+								}
 							}
-							else if (wobj.Container != 0 && 
-								CurrentSelect == xPlayerGUID)
-							{
-								copied++;
-								string Display = GetInfoString(wobj, chFormat.Selected);
-								WriteToChat("Writing to file " + path);
-								SW.WriteLine("\n" + Display);
+							catch (Exception ex) 
+							{ 
+								errorLogging.LogError(errorLogFile, ex);
 							}
 						}
-						catch (Exception ex) 
-						{ 
-							errorLogging.LogError(errorLogFile, ex);
+						if (copied == 0)
+							WriteToChat("DCS: No items found to select to paste");
+						else
+						{
+							string Display =
+								"DCS: "
+								+ copied.ToString()
+								+ " items appended to \""
+								+ path + "\"";
+							WriteToChat(Display);
 						}
 					}
-					if (copied == 0)
-						WriteToChat("DCS: No items found to select to paste");
 					else
 					{
-						string Display =
-							"DCS: "
-							+ copied.ToString()
-							+ " items appended to \""
-							+ path + "\"";
-						WriteToChat(Display);
+						string Display = GetInfoString(pObject, chFormat.Selected);
+						if (Display != "" && Display != null && 
+							Display != System.String.Empty)
+						{
+							WriteToChat(Display);
+							SW.WriteLine(Display);
+						}
+						WriteToChat("DCS: " + pObject.Name
+							+ " appended to \"" + path + "\"");
 					}
+					SW.WriteLine(System.String.Empty);
+					SW.Flush();
 				}
-				else
+				finally
 				{
-					string Display = GetInfoString(pObject, chFormat.Selected);
-					if (Display != "" && Display != null && 
-						Display != System.String.Empty)
-					{
-						WriteToChat(Display);
-						SW.WriteLine(Display);
-					}
-					WriteToChat("DCS: " + pObject.Name
-						+ " appended to \"" + path + "\"");
+					SW.Close();
 				}
-				SW.WriteLine(System.String.Empty);
-				SW.Flush();
-				SW.Close();
 			}
 
 			/// <summary>
@@ -1219,7 +1233,7 @@ using System.Windows.Forms;
 								break;
 
 							case "SAVE":
-								Command_SaveColors("dcs");
+								if (Command_SaveColors("dcs"))
 								WriteToChat("DCS: Colors table saved");
 								break;
 
@@ -1229,7 +1243,7 @@ using System.Windows.Forms;
 								break;
 
 							case "EXPORT":
-								Command_SaveColors(parm);
+								if (Command_SaveColors(parm))
 								WriteToChat("DCS: Color table successfully exported to file: \"" + parm + ".xml\"");
 								break;
 
@@ -1740,7 +1754,7 @@ using System.Windows.Forms;
 					errorLogging.LogError(errorLogFile, ex);
 					Host.Actions.AddChatText("DCS: Error on " + sWhere + "--"
 						+ ex.Message
-						+ "( object is " + oParm.GetType().ToString() + ")", 7, 1);
+						+ "( object is " + (oParm == null ? "null" : oParm.GetType().ToString()) + ")", 7, 1);
 				}
 			}
 
@@ -1762,7 +1776,7 @@ using System.Windows.Forms;
 					if (ColorTable.Contains(iColor))
 						Color = (AC_COLOR)ColorTable[iColor];
 					else
-						Color = new AC_COLOR((UInt16)iColor, "0AAAAAA", "Unknown");
+						Color = new AC_COLOR((UInt16)iColor, "AAAAAA", "Unknown");
 				}
 				catch (Exception ex) { errorLogging.LogError(errorLogFile, ex); }
 				return Color;
@@ -2353,7 +2367,7 @@ using System.Windows.Forms;
 			/// name is overwritten. Model colors are written as letters, 'A' plus the palette
 			/// position.
 			/// </summary>
-			private void Command_SaveColors(string filename)
+			private bool Command_SaveColors(string filename)
 			{
 				try
 				{
@@ -2400,8 +2414,14 @@ using System.Windows.Forms;
 						}
 					}
 					xDoc.Save(Path + filename + @".xml");
+					return true;
 				}
-				catch (Exception ex) { errorLogging.LogError(errorLogFile, ex); }
+				catch (Exception ex)
+				{
+					errorLogging.LogError(errorLogFile, ex);
+					WriteToChat("DCS: Error saving colors to " + filename + ".xml");
+					return false;
+				}
 			}
 
 			private bool Command_DownloadColors()
@@ -2478,18 +2498,19 @@ using System.Windows.Forms;
 				try
 				{
 					System.Xml.XmlElement xchar = xDoc.DocumentElement;
-					// foreach casts every child to XmlElement. A comment or other non-element node
-					// throws, and the remaining entries are skipped.
-					foreach (System.Xml.XmlElement xColorTable in xchar.ChildNodes)
+					// SelectNodes("*") gives the child elements alone, so a comment or other
+					// non-element node is passed over.
+					foreach (System.Xml.XmlElement xColorTable in xchar.SelectNodes("*"))
 					{
 						if (xColorTable.Name == "colortable")
 						{
-							foreach (System.Xml.XmlElement xAC_Color in xColorTable.ChildNodes)
+							foreach (System.Xml.XmlElement xAC_Color in xColorTable.SelectNodes("*"))
 							{
 								if (xAC_Color.Name == "ac_color")
 								{
 									// A missing or non-numeric id throws int.Parse, and the catch
-									// stops the load at that entry.
+									// stops the load at that entry and hands the error to the
+									// caller.
 									int id = int.Parse(xAC_Color.GetAttribute("id"));
 									string rgb = xAC_Color.GetAttribute("rgb");
 									string name = xAC_Color.GetAttribute("name");
@@ -2501,7 +2522,7 @@ using System.Windows.Forms;
 						}
 						if (xColorTable.Name == "modeltable")
 						{
-							foreach (System.Xml.XmlElement xAC_Model in xColorTable.ChildNodes)
+							foreach (System.Xml.XmlElement xAC_Model in xColorTable.SelectNodes("*"))
 							{
 								if (xAC_Model.Name == "ac_model")
 								{
@@ -2516,7 +2537,7 @@ using System.Windows.Forms;
 						}
 					}
 				}
-				catch (Exception ex) { errorLogging.LogError(errorLogFile, ex); }
+				catch (Exception ex) { errorLogging.LogError(errorLogFile, ex); throw; }
 			}
 
 			/// <summary>

@@ -108,6 +108,8 @@ public class JobTests : PluginTest
 		Assert.Equal(new[] { "DCS: 2 item(s) copied" }, Run("choose chFormat 0", "select 0x500", "click btnInv"));
 		Assert.Equal("Chain Coat Colors(OpenSkyBlue/SmokeGrey)\r\nLeather Boots Colors(SmokeGrey/HoneyWheat)\r\n", Clipboard.GetText());
 		Assert.Equal(new[] { "DCS: No items found to copy" }, Run("create 0x600 name=Chest class=Container", "select 0x600", "click btnInv"));
+		Assert.Equal(new[] { "DCS: Leather Boots copied" }, Run("select 0x1002", "click btnInv"));
+		Assert.Equal("Leather Boots Colors(SmokeGrey/HoneyWheat)", Clipboard.GetText());
 	}
 
 	[Fact]
