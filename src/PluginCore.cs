@@ -964,18 +964,18 @@ using System.Windows.Forms;
 				// The file name is dcs_ followed by yyMMdd, so every export made on the same day
 				// is appended to one file per format.
 				string tStamp = System.DateTime.Today.ToString("yyMMdd");
-				string sName;
+				string sExtension;
 				// Format 2 uses the forum-code extension ".vn" and format 3 uses ".html". Formats
 				// 0, 1 and anything else get ".txt".
 				switch (chFormat.Selected)
 				{
-					default: sName = ".txt";	break;
-					case 2:	 sName = ".vn";		break;
-					case 3:	 sName = ".html";	break;
+					default: sExtension = ".txt";	break;
+					case 2:	 sExtension = ".vn";		break;
+					case 3:	 sExtension = ".html";	break;
 				}
 				// Path is joined by plain concatenation, so it has to end with a directory
 				// separator.
-				string path = Path + @"dcs_" + tStamp + @sName;
+				string path = Path + @"dcs_" + tStamp + sExtension;
 				// Passing true to StreamWriter opens the file for append, so earlier exports are
 				// kept.
 				StreamWriter SW = new StreamWriter(path, true);
