@@ -1929,11 +1929,11 @@ using System.Windows.Forms;
 
 								if (pObject.Values(LongValueKey.ArmorLevel) > 0)
 								{
-									int decay = pObject.Values(LongValueKey.ArmorLevel);
+									int armorLevel = pObject.Values(LongValueKey.ArmorLevel);
 									if (usecodes) 
-										sReturn += "AL=[b]" + decay + "[/b] (";
+										sReturn += "AL=[b]" + armorLevel + "[/b] (";
 									else
-										sReturn += "AL=" + decay + " (";
+										sReturn += "AL=" + armorLevel + " (";
 									// Each protection is capped at 2 and shown with one decimal,
 									// so 2.4 prints as "2.0".
 									sReturn += Math.Min(2, pObject.Values(DoubleValueKey.SlashProt_Decal, 0.0)).ToString("0.0") + ",";
@@ -2107,8 +2107,8 @@ using System.Windows.Forms;
 
 								if (pObject.Values(LongValueKey.ArmorLevel) > 0)
 								{
-									int decay = pObject.Values(LongValueKey.ArmorLevel);
-									sReturn += "AL=<b>" + decay + "</b> (";
+									int armorLevel = pObject.Values(LongValueKey.ArmorLevel);
+									sReturn += "AL=<b>" + armorLevel + "</b> (";
 									sReturn += Math.Min(2, pObject.Values(DoubleValueKey.SlashProt_Decal, 0.0)).ToString("0.0") + "/";
 									sReturn += Math.Min(2, pObject.Values(DoubleValueKey.PierceProt_Decal, 0.0)).ToString("0.0") + "/";
 									sReturn += Math.Min(2, pObject.Values(DoubleValueKey.BludgeonProt_Decal, 0.0)).ToString("0.0") + "/";
@@ -2266,8 +2266,8 @@ using System.Windows.Forms;
 
 								if (pObject.Values(LongValueKey.ArmorLevel) > 0)
 								{
-									int decay = pObject.Values(LongValueKey.ArmorLevel);
-									sReturn += "AL=" + decay + " (";
+									int armorLevel = pObject.Values(LongValueKey.ArmorLevel);
+									sReturn += "AL=" + armorLevel + " (";
 									sReturn += Math.Min(2, pObject.Values(DoubleValueKey.SlashProt_Decal, 0.0)).ToString("0.0") + "/";
 									sReturn += Math.Min(2, pObject.Values(DoubleValueKey.PierceProt_Decal, 0.0)).ToString("0.0") + "/";
 									sReturn += Math.Min(2, pObject.Values(DoubleValueKey.BludgeonProt_Decal, 0.0)).ToString("0.0") + "/";
