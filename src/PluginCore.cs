@@ -1556,8 +1556,8 @@ using System.Windows.Forms;
 					} catch { }
 
 					// Palettes must be consumed in message order, one NextObjectIndex per entry,
-					// so colorTable[i] lines up with palette position i.
-					int[] colorTable = new int[paletteCount];
+					// so paletteIds[i] lines up with palette position i.
+					int[] paletteIds = new int[paletteCount];
 					for (int i = 0; i < paletteCount; i++)
 					{
 						if (bStats == true)
@@ -1569,12 +1569,12 @@ using System.Windows.Forms;
 							int offset = entPal.get_NextInt(sWhere = "offset");
 							int length = entPal.get_NextInt(sWhere = "length");
 	
-							colorTable[i] = pal;
+							paletteIds[i] = pal;
 							// In stats mode only palette ids missing from ColorTable are logged,
 							// one CSV line each. A coverage of 0x400 is written as "#00000400".
-							if (!ColorTable.Contains(colorTable[i]))
+							if (!ColorTable.Contains(paletteIds[i]))
 							{
-								string parms = (int)colorTable[i] + "," + offset + "," + length;
+								string parms = paletteIds[i] + "," + offset + "," + length;
 								Host.Actions.AddChatText(
 									"DCS: Color " + parms
 									+ " on " + name,
@@ -1599,7 +1599,7 @@ using System.Windows.Forms;
 						{
 							sWhere = "palette iteration #" + i;
 							IMessageIterator entPal = palettes.NextObjectIndex;
-							colorTable[i] = entPal.get_NextInt(sWhere = "palette");
+							paletteIds[i] = entPal.get_NextInt(sWhere = "palette");
 						}
 					}
 
@@ -1621,7 +1621,7 @@ using System.Windows.Forms;
 							// slot's color comes from that position in this item's palette list.
 							// The position must be below paletteCount. If it is not, the outer
 							// catch reports the error and the item is never added.
-							cnKnownItem.SetColor(i, colorTable[acmModel.GetColor(i)]);
+							cnKnownItem.SetColor(i, paletteIds[acmModel.GetColor(i)]);
 						}
 					}
 					else
@@ -1635,20 +1635,20 @@ using System.Windows.Forms;
 						if (paletteCount > 0)
 						{
 							cstring = "A";
-							tstring = "," + colorTable[0];
-							cnKnownItem.SetColor(0, colorTable[0]);
+							tstring = "," + paletteIds[0];
+							cnKnownItem.SetColor(0, paletteIds[0]);
 							for (int iColor = 1; iColor < paletteCount; iColor++)
 							{
-								tstring += "," + colorTable[iColor];
+								tstring += "," + paletteIds[iColor];
 								// The comparison is only with the previous palette, so a color
 								// that comes back after a change is recorded again. Palettes
 								// [1077,1077,1150,1150,1077] give colors 1077, 1150, 1077 and the
 								// letters "ACE". The length test on cstring caps the result at
 								// four colors.
 								if (cstring.Length < 4 && 
-									colorTable[iColor] != colorTable[iColor-1])
+									paletteIds[iColor] != paletteIds[iColor-1])
 								{
-									cnKnownItem.SetColor(cstring.Length, colorTable[iColor]);
+									cnKnownItem.SetColor(cstring.Length, paletteIds[iColor]);
 									// The letter is 'A' plus the palette position, so a position
 									// of 2 adds 'C'. Command_SaveColors writes model colors in
 									// this same letter form.
