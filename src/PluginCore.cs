@@ -1529,11 +1529,11 @@ using System.Windows.Forms;
 					string  name = (string)(oParm = mData.get_Value(sWhere = "name"));
 					int     type = (int)(oParm = mData.get_Value(sWhere = "type"));
 					int     icon = (int)(oParm = mData.get_Value(sWhere = "icon"));
-					int   class_ = (int)(oParm = mData.get_Value(sWhere = "category"));
+					int category = (int)(oParm = mData.get_Value(sWhere = "category"));
 
 					// Objects whose category has neither bit 0x2 nor bit 0x4 set are dropped
 					// before any palette is read.
-					if ((class_ & 0x6) == 0) return;
+					if ((category & 0x6) == 0) return;
 
 					// Values from the money section
 					try { 
